@@ -35,6 +35,8 @@ namespace WindowsFormsApplication1
             StreamReader sr = new StreamReader(objResponse.GetResponseStream());
 
             String strResult = sr.ReadToEnd();
+            sr.Close();
+            objResponse.Close();
 
             Debug.WriteLine(strResult);
 
